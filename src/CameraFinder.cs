@@ -1,0 +1,15 @@
+using Cinemachine;
+using UnityEngine;
+
+public class CameraFinder : MonoBehaviour
+{
+    void Start()
+    {
+        
+    }
+
+    void Update()
+    {
+        
+    }
+}
