@@ -69,14 +69,17 @@ namespace Taste
         // MISC STUFF
         public static void LogMessage(string message) 
         {
+            Debug.Log(message);
         }
 
         public static void LogWarning(string message)
         {
+            Debug.LogWarning(message);
         }
 
         public static void LogError(string message)
         {
+            Debug.LogError(message);
         }
     }
 }
