@@ -22,7 +22,7 @@ namespace Taste
 
         /// <summary>
         /// Entrances need this director before their triggers fire, because they forward teleports
-        /// through it.
+        /// through it. Destinations get it too.
         /// </summary>
         public void Setup(CoreDirector coreDirector)
         {
@@ -30,6 +30,9 @@ namespace Taste
 
             foreach (var entrance in Teleportals)
                 entrance.Setup(this);
+
+            foreach (var destination in Destinations)
+                destination.Setup(this);
         }
 
         public async UniTaskVoid TeleportPuppet(PuppetController puppet, DestinationToken destinationToken)

@@ -211,6 +211,17 @@ namespace Taste
             // Fills the one reused list with colliders under the pivot, avoiding a new allocation
             // every frame.
             Physics2D.OverlapPoint(transform.position, GroundingContactFilter, GroundCheckResults);
+
+            // The first ground under the puppet sets the step sound; without one the last stays.
+            foreach (var ground in GroundCheckResults)
+            {
+                var groundInfo = ground.GetComponent<GroundInfo>();
+                if (groundInfo)
+                {
+                    StepSound = groundInfo.StepSound;
+                    break;
+                }
+            }
         }
     }
 }

@@ -30,14 +30,14 @@ namespace Taste
             // back to reveal it.
             TransitionCurtainFeedbacks.Direction = MMF_Player.Directions.BottomToTop;
             TransitionCurtainFeedbacks.PlayFeedbacks();
-            // The wait finishes only once playback ends, so the skip that follows applies
-            // afterward rather than shortening the fade.
-            await UniTask.WaitUntil(() => !TransitionCurtainFeedbacks.IsPlaying);
-
+            // Skipping before the wait ends the fade at once, so the wait finishes on the next
+            // check.
             if (closeImmediately)
             {
                 TransitionCurtainFeedbacks.SkipToTheEnd();
             }
+
+            await UniTask.WaitUntil(() => !TransitionCurtainFeedbacks.IsPlaying);
         }
 
         private void ForceCloseCurtain()
@@ -54,12 +54,12 @@ namespace Taste
         {
             TransitionCurtainFeedbacks.Direction = MMF_Player.Directions.TopToBottom;
             TransitionCurtainFeedbacks.PlayFeedbacks();
-            await UniTask.WaitUntil(() => !TransitionCurtainFeedbacks.IsPlaying);
-
             if (openImmediately)
             {
                 TransitionCurtainFeedbacks.SkipToTheEnd();
             }
+
+            await UniTask.WaitUntil(() => !TransitionCurtainFeedbacks.IsPlaying);
         }
 
         private void ForceOpenCurtain()

@@ -14,8 +14,6 @@ namespace UnityEngine
         /// Unity's truth test: false for null.
         /// </summary>
         public static implicit operator bool(Object target) => target is not null;
-
-        public override string ToString() => name;
     }
 
     public sealed class GameObject : Object
