@@ -52,6 +52,18 @@ namespace Taste.Tests
             Wait(1);
         }
 
+        /// <summary>
+        /// A body that is no puppet.
+        /// </summary>
+        private static GameObject AddCrate(float x)
+        {
+            var crate = new GameObject("Crate");
+            crate.AddComponent<Rigidbody2D>();
+            crate.AddComponent<BoxCollider2D>();
+            crate.transform.position = new Vector2(x, 0);
+            return crate;
+        }
+
         private string[] TakeLog()
         {
             var lines = log.ToString().Split(Environment.NewLine, StringSplitOptions.RemoveEmptyEntries);
@@ -135,10 +147,7 @@ namespace Taste.Tests
         [Fact]
         public void StepsRaiseAndLowerOnlyPuppets()
         {
-            var crate = new GameObject("Crate");
-            crate.AddComponent<Rigidbody2D>();
-            crate.AddComponent<BoxCollider2D>();
-            crate.transform.position = new Vector2(2, 0);
+            var crate = AddCrate(2);
 
             PlacePuppet(2, 0);
             Assert.Equal(0.125f, Puppet.transform.position.y);
@@ -163,10 +172,7 @@ namespace Taste.Tests
             Assert.Equal(0, home.VirtualCameras[1].Priority);
 
             TakeLog();
-            var crate = new GameObject("Crate");
-            crate.AddComponent<Rigidbody2D>();
-            crate.AddComponent<BoxCollider2D>();
-            crate.transform.position = new Vector2(4, 0);
+            AddCrate(4);
             Wait(1);
             Assert.Contains("[Warning] Crate isn't a puppet.", TakeLog());
             Assert.Same(home.VirtualCameras[0], LiveCamera);

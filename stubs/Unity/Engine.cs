@@ -10,7 +10,7 @@ namespace UnityEngine
 {
     public static class Engine
     {
-        private const BindingFlags Instance = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+        internal const BindingFlags Instance = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
         /// <summary>
         /// Scenes are engine assets: each name maps to a method that creates the scene's GameObjects.
@@ -116,13 +116,11 @@ namespace UnityEngine
     /// </summary>
     public static class Inspector
     {
-        private const BindingFlags Instance = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
-
         public static T Set<T>(this T target, string name, object value) where T : class
         {
             for (var type = target.GetType(); type != null; type = type.BaseType)
             {
-                var field = type.GetField(name, Instance) ?? type.GetField($"<{name}>k__BackingField", Instance);
+                var field = type.GetField(name, Engine.Instance) ?? type.GetField($"<{name}>k__BackingField", Engine.Instance);
                 if (field != null)
                 {
                     field.SetValue(target, value);
