@@ -1,3 +1,4 @@
+using System.Linq;
 using Cinemachine;
 using MoreMountains.Feedbacks;
 using UnityEngine;
@@ -23,6 +24,12 @@ namespace Taste.Example
 
         public static Player Player { get; private set; }
         public static PuppetController Puppet => Player.Puppets[0];
+
+        /// <summary>
+        /// The camera that Cinemachine shows: the one of highest priority.
+        /// </summary>
+        public static CinemachineVirtualCameraBase LiveCamera =>
+            Engine.All<CinemachineVirtualCameraBase>().OrderByDescending(c => c.Priority).First();
 
         public static void Start()
         {

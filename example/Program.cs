@@ -4,7 +4,6 @@
 using System;
 using System.Globalization;
 using System.Linq;
-using Cinemachine;
 using Taste.Example;
 using UnityEngine;
 using UnityEngine.InputSystem;
@@ -59,7 +58,7 @@ while (!quit && (line = Console.ReadLine()) != null)
 void PrintState()
 {
     var puppet = Game.Puppet;
-    var camera = Engine.All<CinemachineVirtualCameraBase>().OrderByDescending(c => c.Priority).First();
+    var camera = Game.LiveCamera;
     var curtain = Game.Player.CoreDirector.TransitionDirector.Curtain.color.a;
     Console.WriteLine(FormattableString.Invariant(
         $"t={Time.time:F2} level={Game.Player.CoreDirector.StageDirector.CurrentActiveLevel.SceneName} puppet={(Vector2)puppet.transform.position} facing={puppet.FacingDirection} order={puppet.SpriteRenderer.sortingOrder} camera={camera.name}->{camera.Follow?.name ?? "none"} curtain={curtain:F2} locked={puppet.IsLocked}"));

@@ -30,8 +30,7 @@ namespace Taste.Tests
         private static Player Player => Game.Player;
         private static CoreDirector Core => Player.CoreDirector;
         private static float CurtainAlpha => Core.TransitionDirector.Curtain.color.a;
-        private static CinemachineVirtualCameraBase LiveCamera =>
-            Engine.All<CinemachineVirtualCameraBase>().OrderByDescending(c => c.Priority).First();
+        private static CinemachineVirtualCameraBase LiveCamera => Game.LiveCamera;
 
         private static LevelDirector Level(string name) => Core.StageDirector.LevelDirectors[name];
 
