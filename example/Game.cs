@@ -76,6 +76,7 @@ namespace Taste.Example
             var director = new GameObject("Home Director").AddComponent<LevelDirector>();
             var homeCamera = Camera("Home Camera", director);
             var zoneCamera = Camera("Zone Camera", director);
+            director.Set("DefaultCamera", homeCamera);
             for (var number = 0; number < 2; number++)
                 Floor(director, number).Collision[0].SetActive(number == 0);
             Destination(director, HomeDestination, homeCamera, 0, 0, CardinalDirection.South);
@@ -103,6 +104,7 @@ namespace Taste.Example
         {
             var director = new GameObject("Nexus Director").AddComponent<LevelDirector>();
             var camera = Camera("Nexus Camera", director);
+            director.Set("DefaultCamera", camera);
             Floor(director, 0);
             Destination(director, NexusDestination, camera, 0, 50, CardinalDirection.North);
             director.Teleportals.Add(Trigger<TeleportalEntrance>("Entrance To Home", 4, 50).Set("Destination", HomeDestination));

@@ -13,7 +13,7 @@ namespace Taste
         [field: SerializeField] public CinemachineVirtualCameraBase Camera { get; private set; }
         /// <summary>
         /// Captured on entry and restored on exit, so leaving the zone returns to whichever camera
-        /// was live before it.
+        /// was live before it, or to the level's default camera when none was.
         /// </summary>
         public CinemachineVirtualCameraBase PreviousCamera { get; private set; }
 
@@ -38,7 +38,7 @@ namespace Taste
             }
 
             // Change camera target & focus.
-            PreviousCamera = LevelDirector.ActiveCamera;
+            PreviousCamera = LevelDirector.ActiveCamera ? LevelDirector.ActiveCamera : LevelDirector.DefaultCamera;
             LevelDirector.ChangeActiveCamera(Camera, puppet.transform);
 
         }
@@ -59,8 +59,6 @@ namespace Taste
                 return;
             }
 
-            // The exit path relies on a camera having been active at entry, since
-            // ChangeActiveCamera sets Follow on it.
             LevelDirector.ChangeActiveCamera(PreviousCamera, puppet.transform);
 
         }

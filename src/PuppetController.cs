@@ -100,7 +100,7 @@ namespace Taste
         public void FreezePuppet()
         {
             IsLocked = true;
-            Rigidbody2D.isKinematic = false;
+            Rigidbody2D.isKinematic = true;
             Rigidbody2D.velocity = Vector3.zero;
             UpdateAnimation();
         }
@@ -204,6 +204,7 @@ namespace Taste
             // Each elevation gets a band of 100 sort orders, with the puppet in the middle:
             // elevation 2 gives 250.
             SpriteRenderer.sortingOrder = (elevation * 100) + 50;
+            Elevation = elevation;
         }
 
         private void CheckGrounding()

@@ -175,6 +175,12 @@ namespace Taste.Tests
             Wait(1);
             Assert.Contains("[Warning] Crate isn't a puppet.", TakeLog());
             Assert.Same(home.VirtualCameras[0], LiveCamera);
+
+            home.Set("ActiveCamera", null);
+            PlacePuppet(4, 0);
+            PlacePuppet(4, 3);
+            Assert.Same(home.DefaultCamera, LiveCamera);
+            Assert.Equal(0, home.VirtualCameras[1].Priority);
         }
 
         [Fact]
