@@ -29,10 +29,10 @@ namespace Taste
         {
             // EmissionModule is a handle, so writing the local copy changes the system. Rate is
             // reapplied each frame to pick up edits.
-            var ratetem = RainParticles.emission;
+            var emission = RainParticles.emission;
             // At the defaults, 100 times 1 gives 100 particles per second. The 0..100 range
             // applies only in the inspector.
-            ratetem.rateOverTime = Rate * RateMultiplier;
+            emission.rateOverTime = Rate * RateMultiplier;
         }
 
         public void StartRain()
