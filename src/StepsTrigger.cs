@@ -14,21 +14,21 @@ namespace Taste
         /// </summary>
         private void OnTriggerEnter2D(Collider2D collision)
         {
-            var collider = collision.attachedRigidbody;
-            if (collider && collider.tag == "Puppet")
+            var rigidbody = collision.attachedRigidbody;
+            if (rigidbody && rigidbody.tag == "Puppet")
             {
-                if (collider.GetComponent<PuppetController>())
-                    collider.position += Vector2.up * StepHeight;
+                if (rigidbody.GetComponent<PuppetController>())
+                    rigidbody.position += Vector2.up * StepHeight;
             }
         }
 
         private void OnTriggerExit2D(Collider2D collision)
         {
-            var collider = collision.attachedRigidbody;
-            if (collider && collider.tag == "Puppet")
+            var rigidbody = collision.attachedRigidbody;
+            if (rigidbody && rigidbody.tag == "Puppet")
             {
-                if (collider.GetComponent<PuppetController>())
-                    collider.position += -Vector2.up * StepHeight;
+                if (rigidbody.GetComponent<PuppetController>())
+                    rigidbody.position += -Vector2.up * StepHeight;
             }
         }
     }
