@@ -84,14 +84,14 @@ namespace Taste
         /// </summary>
         private bool FindLevelDirector(string level, GameObject[] roots)
         {
-            GameObject rootClone = null;
+            GameObject root = null;
 
             for (int j = 0; j < roots.Length; j++)
             {
-                rootClone = roots[j];
+                root = roots[j];
 
                 LevelDirector ld;
-                if (ld = rootClone.GetComponent<LevelDirector>())
+                if (ld = root.GetComponent<LevelDirector>())
                 {
                     if (!LevelDirectors.ContainsKey(level))
                     {
